@@ -8,7 +8,7 @@ using Bentley.MstnPlatformNET;
 using Bentley.MstnPlatformNET.InteropServices;
 using Bentley.Interop.MicroStationDGN;
 using ResourceManager = System.Resources.ResourceManager;
-using RebarData;
+using PELTELIN.CADD.RebarData;
 
 //GLOBAL ALIASES
 using Application = Bentley.Interop.MicroStationDGN.Application;
@@ -20,7 +20,7 @@ using Exception = System.Exception;
 
 namespace CONNECTRebar
 {
-    [AddInAttribute(MdlTaskID = "CONNECTRebar")]
+    [AddInAttribute(MdlTaskID = "CONNECTRebar", KeyinTree = "CONNECTRebar.commands.xml")]
     internal sealed class CONNECTRebar : AddIn
     {
         public static CONNECTRebar s_addin;
