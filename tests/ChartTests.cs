@@ -28,7 +28,13 @@ namespace CONNECTRebar.Tests
             ((Button)form.Controls[button]).PerformClick();
         }
 
-        // Chooses the workbook in the form, presses "Input to DGN", then "Cancel"; gives the host's listing, a line an item.
+        // The host's listing, a line an item.
+        private static string[] Listing()
+        {
+            return Host.Listing().Split(new[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries).Select(line => line.Trim()).ToArray();
+        }
+
+        // Chooses the workbook in the form, presses "Input to DGN", then "Cancel"; gives the host's listing.
         private static string[] InputToDgn(string workbook)
         {
             Form form = OpenForm();
@@ -42,7 +48,7 @@ namespace CONNECTRebar.Tests
                 Click(form, "btn_Cancel");
                 File.Delete(workbook);
             }
-            return Host.Listing().Split(new[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries).Select(line => line.Trim()).ToArray();
+            return Listing();
         }
 
         [Fact]
@@ -51,7 +57,7 @@ namespace CONNECTRebar.Tests
             Form form = OpenForm();
             Click(form, "btn_Cancel");
 
-            Assert.Equal(new[] { "keyin: model set annotationscale 1", "keyin: textstyle active Rebar Chart" }, Host.Listing().Split(new[] { Environment.NewLine }, StringSplitOptions.None).Take(2));
+            Assert.Equal(new[] { "keyin: model set annotationscale 1", "keyin: textstyle active Rebar Chart" }, Listing().Take(2));
             Assert.DoesNotContain(form, Application.OpenForms.Cast<Form>());
         }
 
