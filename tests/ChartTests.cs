@@ -90,8 +90,13 @@ namespace CONNECTRebar.Tests
             });
         }
 
-        [Fact]
-        public void AFullSheetGoesOnInANewSheetModelFromTheSeedSheet()
+        // B59 varies: it takes the sheet's last row and the one past it, and what follows it,
+        // a bar, a subunit or a unit, goes on the next sheet.
+        [Theory]
+        [InlineData("bar", "0.8435")]
+        [InlineData("subunit", "0.8309")]
+        [InlineData("unit", "0.8183")]
+        public void AFullSheetGoesOnInANewSheetModelFromTheSeedSheet(string afterB59, string b60Y)
         {
             string directory = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
             Directory.CreateDirectory(Path.GetDirectoryName(Path.Combine(directory, SeedSheet)));
@@ -101,8 +106,12 @@ namespace CONNECTRebar.Tests
             string[] listing;
             try
             {
-                object[][] rows = Enumerable.Range(1, 60).Select(mark => new object[] { "#4", "B" + mark, 5 }).Prepend(new object[] { "Footing" }).ToArray();
-                listing = InputToDgn(Workbooks.Write(("Pier 1", rows)));
+                object[] vary = new object[35];
+                vary[34] = 2;
+                object[][] rows = Enumerable.Range(1, 59).Select(mark => new object[] { "#4", "B" + mark, 5 }).Prepend(new object[] { "Footing" }).Append(vary).ToArray();
+                object[][] next = afterB59 == "bar" ? new object[0][] : new[] { new object[] { afterB59 == "unit" ? "Footing" : "Cap" } };
+                next = next.Append(new object[] { "#4", "B60", 5 }).ToArray();
+                listing = InputToDgn(afterB59 == "unit" ? Workbooks.Write(("Pier 1", rows), ("Pier 2", next)) : Workbooks.Write(("Pier 1", rows.Concat(next).ToArray())));
             }
             finally
             {
@@ -116,7 +125,7 @@ namespace CONNECTRebar.Tests
             string[] secondSheet = listing.SkipWhile(line => !line.StartsWith("model: Rebar Sheet 2")).ToArray();
             Assert.Contains("keyin: model active \"Rebar Sheet 2\"", listing);
             Assert.Contains("text \"MARK\" at (0.3727, 0.8687) on Rebar Chart Text", secondSheet);
-            Assert.Contains("text \"B60\" at (0.38765, 0.8435) on Rebar Chart Text", secondSheet);
+            Assert.Contains("text \"B60\" at (0.38765, " + b60Y + ") on Rebar Chart Text", secondSheet);
             Assert.DoesNotContain(secondSheet, line => line.Contains("\"B59\""));
         }
     }

@@ -64,7 +64,7 @@ namespace CONNECTRebar
             rowCounter++;
             foreach (UnitData incomingUnit in Rebars.GetRebarData(inputFilename))
             {
-                if (rowCounter == maximumRowsPerSheet - 2)
+                if (rowCounter >= maximumRowsPerSheet - 2)
                 {
                     sheetNumber++;
                     newModelName = "Rebar Sheet " + sheetNumber.ToString();
@@ -87,7 +87,7 @@ namespace CONNECTRebar
 
                 foreach (SubunitData incomingSubunit in incomingUnit.subunitData)
                 {
-                    if (rowCounter == maximumRowsPerSheet - 1)
+                    if (rowCounter >= maximumRowsPerSheet - 1)
                     {
                         sheetNumber++;
                         newModelName = "Rebar Sheet " + sheetNumber.ToString();
@@ -110,7 +110,7 @@ namespace CONNECTRebar
 
                     foreach (RowData incomingRowData in incomingSubunit.rowData)
                     {
-                        if (rowCounter == maximumRowsPerSheet)
+                        if (rowCounter >= maximumRowsPerSheet)
                         {
                             sheetNumber++;
                             newModelName = "Rebar Sheet " + sheetNumber.ToString();
