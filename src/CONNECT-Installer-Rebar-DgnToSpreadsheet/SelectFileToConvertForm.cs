@@ -704,7 +704,7 @@ namespace CONNECTRebar
             props.SetLevel(NewSheetAnnoLevelId);
             props.SetColor(Bentley.DgnPlatformNET.SymbologyValue.ColorByLevel);
             props.SetWeight(Bentley.DgnPlatformNET.SymbologyValue.WeightByLevel);
-            props.Apply((Element)line);
+            props.Apply(line);
             line.AddToModel();
         }
 
