@@ -505,8 +505,7 @@ namespace CONNECTRebar
             }
             if (textFractions != "")
             {
-                DPoint3d textPoint = new DPoint3d();
-                textPoint = new DPoint3d(startingPointX + (8 * modifier), (startingPointY) - (endingPointChangeY / 2), 0);
+                DPoint3d textPoint = new DPoint3d(startingPointX + (8 * modifier), (startingPointY) - (endingPointChangeY / 2), 0);
                 PlaceTextElement(textFractions, 5, textPoint, textStyle, textLevelName);
             }
         }
