@@ -168,7 +168,7 @@ namespace CONNECTRebar
             BuildBox(sPX, sPY, .012, 0.0252, levelName, textStyle, textLevelName, incomingFromJugs.Seven); //5
             sPX += (0.012);
 
-            BuildBox(sPX, sPY, .012, 0.0252, levelName, textStyle, textLevelName, incomingFromJugs.Eight);;//6
+            BuildBox(sPX, sPY, .012, 0.0252, levelName, textStyle, textLevelName, incomingFromJugs.Eight);//6
             sPX += (0.012);
 
 
